@@ -1,6 +1,6 @@
 using MaxSDK.AssetManagement;
 using ManagedServices;
-using System.ConstrainedExecution;
+using System.Runtime.ConstrainedExecution;
 using System.Drawing.Design;
 using System.Drawing.Imaging;
 using System.IO.Compression;
@@ -17,17 +17,17 @@ internal class Module1
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe AssetId* ConstructAssetId(AssetId* p0);
 
-  [DllImport("MaxCustomControls", EntryPoint = "GetPrivateProfileSectionW", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+  [DllImport("kernel32.dll", EntryPoint = "GetPrivateProfileSectionW", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe uint GetPrivateProfileSectionW(char* p0, char* p1, uint p2, char* p3);
 
-  [DllImport("ExplorerManagement", EntryPoint = "_McclrDispatch<char * modopt(System::Runtime::CompilerServices::IsConst) modopt(System::Runtime::CompilerServices::IsConst)>", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+  [DllImport("ExplorerManagement", EntryPoint = "AllocateNative", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe void* AllocateNative(ulong p0);
 
-  [DllImport("ExplorerManagement", EntryPoint = "_McclrDispatch<char *>", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+  [DllImport("ExplorerManagement", EntryPoint = "FreeNative", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe void FreeNative(void* p0);
@@ -47,12 +47,12 @@ internal class Module1
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe WStr* ConstructWStr(WStr* p0, sbyte* p1);
 
-  [DllImport("ExplorerManagement", EntryPoint = "_McclrDispatch<void>", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+  [DllImport("ExplorerManagement", EntryPoint = "ConstructWStr", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe WStr* ConstructWStr(WStr* p0);
 
-  [DllImport("ManagedServices", EntryPoint = "_McclrDispatch<void>", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+  [DllImport("ManagedServices", EntryPoint = "DestroyWStr", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe void DestroyWStr(WStr* p0);
@@ -62,12 +62,12 @@ internal class Module1
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe char* GetWStrBuffer(WStr* p0);
 
-  [DllImport("ManagedServices", EntryPoint = "_McclrDispatch<wchar_t *>", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+  [DllImport("ManagedServices", EntryPoint = "GetWStrData", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe char* GetWStrData(WStr* p0);
 
-  [DllImport("ExplorerManagement", EntryPoint = "_McclrDispatch<class ST::WStr *>", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+  [DllImport("ExplorerManagement", EntryPoint = "AssignWStr", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe WStr* AssignWStr(WStr* p0, char* p1);

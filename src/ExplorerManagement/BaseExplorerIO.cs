@@ -31,7 +31,7 @@ namespace ExplorerManagement
         return false;
       // Built before writing so that each state is stored under a name unique across the whole
       // tree.
-      string fullStateName = this.BuildFullStateName(aStateToPersist);
+      string fullStateName = BaseExplorerIO.BuildFullStateName(aStateToPersist);
       if (null == fullStateName)
         return false;
       // A parent is written before its children, and the first failure stops the walk, leaving any
@@ -58,7 +58,7 @@ namespace ExplorerManagement
     {
       if (null == explorerState)
         return false;
-      string fullStateName = this.BuildFullStateName(explorerState);
+      string fullStateName = BaseExplorerIO.BuildFullStateName(explorerState);
       if (null == fullStateName)
         return false;
       Dictionary<string, string> dictionary = this.ReadCustomizationProperties(fullStateName);
@@ -78,7 +78,7 @@ namespace ExplorerManagement
     /// Joins state names from root to leaf with "-", e.g. root "Main", child "Tree" gives
     /// "Main-Tree"; names containing "-" can make two paths collide.
     /// </summary>
-    private string BuildFullStateName(MaxCustomControls.ICustomizationState iState)
+    internal static string BuildFullStateName(MaxCustomControls.ICustomizationState iState)
     {
       StringBuilder stringBuilder = (StringBuilder) null;
       if (null == iState)

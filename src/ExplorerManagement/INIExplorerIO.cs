@@ -1,6 +1,7 @@
 using MaxCustomControls;
 using ManagedServices;
 using System;
+using System.Collections.Generic;
 using System.Drawing.Design;
 using System.Runtime.InteropServices;
 using System.Security.Permissions;
@@ -13,6 +14,55 @@ namespace ExplorerManagement
 
     private void ReleaseResources()
     {
+    }
+
+    /// <summary>
+    /// Keeps the INI file's path as the host's native wide string.
+    /// </summary>
+    public unsafe INIExplorerIO(string aINIFilePath)
+    {
+      WStr* path = Module1.ConstructWStr((WStr*) Module1.AllocateNative((ulong) sizeof (WStr)));
+      fixed (char* chars = aINIFilePath)
+        Module1.AssignWStr(path, chars);
+      this.mINIFilePath = new UnmanagedStringHandle(path);
+    }
+
+    /// <summary>
+    /// Writes each property as key=value in the state's section; false at the first write that fails.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    protected override unsafe bool WriteCustomizationProperties(string stateFullName, Dictionary<string, string> aCustomizationProperties)
+    {
+      char* path = Module1.GetWStrData(this.mINIFilePath.Get());
+      foreach (KeyValuePair<string, string> property in aCustomizationProperties)
+      {
+        fixed (char* section = stateFullName, key = property.Key, value = property.Value)
+        {
+          if (0 == Module1.WritePrivateProfileStringW(section, key, value, path))
+            return false;
+        }
+      }
+      return true;
+    }
+
+    /// <summary>
+    /// The section's key=value pairs; empty when the section is not in the file.
+    /// </summary>
+    protected override unsafe Dictionary<string, string> ReadCustomizationProperties(string stateFullName)
+    {
+      Dictionary<string, string> properties = new Dictionary<string, string>();
+      // 32767 characters is the most that a section holds.
+      char[] buffer = new char[32767];
+      uint length;
+      fixed (char* section = stateFullName, chars = buffer)
+        length = Module1.GetPrivateProfileSectionW(section, chars, (uint) buffer.Length, Module1.GetWStrData(this.mINIFilePath.Get()));
+      foreach (string entry in new string(buffer, 0, (int) length).Split(new char[] { '\0' }, StringSplitOptions.RemoveEmptyEntries))
+      {
+        int separator = entry.IndexOf('=');
+        if (0 < separator)
+          properties[entry.Substring(0, separator)] = entry.Substring(separator + 1);
+      }
+      return properties;
     }
 
     /// <summary>
