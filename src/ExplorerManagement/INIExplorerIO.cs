@@ -51,7 +51,7 @@ namespace ExplorerManagement
     protected override unsafe Dictionary<string, string> ReadCustomizationProperties(string stateFullName)
     {
       Dictionary<string, string> properties = new Dictionary<string, string>();
-      // 32767 characters is the most that a section holds.
+      // A section of up to 32767 characters is read whole.
       char[] buffer = new char[32767];
       uint length;
       fixed (char* section = stateFullName, chars = buffer)
