@@ -72,7 +72,7 @@ internal class Module1
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe WStr* AssignWStr(WStr* p0, char* p1);
 
-  [DllImport("kernel32.dll", EntryPoint = "malloc", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+  [DllImport("msvcrt.dll", EntryPoint = "malloc", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe void* AllocateBlock(ulong p0);
