@@ -117,10 +117,10 @@ internal class Module1
 
   internal static unsafe void FreeWStrPointer(WStr* pointer)
   {
-    WStr* wstr = pointer;
     // A null pointer is skipped; otherwise the string is destroyed and its memory freed, since
     // flag 1 asks for ownership release.
-    void* voidPtr = wstr == null ? (void*) 0L : Module1.FreeWStrPointerWithFlags(wstr, 1U);
+    if (null != pointer)
+      Module1.FreeWStrPointerWithFlags(pointer, 1U);
   }
 
   /// <summary>
@@ -135,8 +135,7 @@ internal class Module1
       Module1.FreeNative((void*) wstr);
     // Returns the original address even after it has been freed, so the result must not be
     // dereferenced.
-    void* voidPtr = (void*) wstr;
-    return voidPtr;
+    return wstr;
   }
 
   /// <summary>
@@ -144,8 +143,7 @@ internal class Module1
   /// </summary>
   internal static int ToInternalId(int id)
   {
-    int num = id - 1000;
-    return num;
+    return id - 1000;
   }
 
   /// <summary>
@@ -154,8 +152,7 @@ internal class Module1
   /// </summary>
   internal static int ToExternalId(int id)
   {
-    int num = id + 1000;
-    return num;
+    return id + 1000;
   }
 
   /// <summary>

@@ -29,8 +29,7 @@ namespace ExplorerManagement
     {
       get
       {
-        ExplorerContainer mInstanceDialog = this.mInstanceDialog;
-        return mInstanceDialog;
+        return this.mInstanceDialog;
       }
       set
       {
@@ -42,8 +41,7 @@ namespace ExplorerManagement
     {
       get
       {
-        string mInstanceName = this.mInstanceName;
-        return mInstanceName;
+        return this.mInstanceName;
       }
       set
       {
@@ -55,8 +53,7 @@ namespace ExplorerManagement
     {
       get
       {
-        ICustomizationState mControlState = this.mControlState;
-        return mControlState;
+        return this.mControlState;
       }
       set
       {
@@ -72,16 +69,7 @@ namespace ExplorerManagement
     {
       [return: MarshalAs(UnmanagedType.U1)] get
       {
-        int num;
-        if (null != (object) this.InstanceDialog && !this.InstanceDialog.IsDisposed && this.InstanceDialog.Visible)
-        {
-          int num1 = 1;
-          num = num1;
-        }
-        else
-          num = 0;
-        bool flag = num != 0;
-        return flag;
+        return null != this.InstanceDialog && !this.InstanceDialog.IsDisposed && this.InstanceDialog.Visible;
       }
     }
   }

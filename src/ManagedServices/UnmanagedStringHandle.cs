@@ -31,8 +31,7 @@ namespace ManagedServices
 
     public unsafe WStr* Get()
     {
-      WStr* mPointer = this.mPointer;
-      return mPointer;
+      return this.mPointer;
     }
 
     /// <summary>
