@@ -21,9 +21,9 @@ namespace ExplorerManagement
     /// </summary>
     public unsafe INIExplorerIO(string aINIFilePath)
     {
-      WStr* path = Module1.ConstructWStr((WStr*) Module1.AllocateNative((ulong) sizeof (WStr)));
+      WStr* path = NativeMethods.ConstructWStr((WStr*) NativeMethods.AllocateNative((ulong) sizeof (WStr)));
       fixed (char* chars = aINIFilePath)
-        Module1.AssignWStr(path, chars);
+        NativeMethods.AssignWStr(path, chars);
       this.mINIFilePath = new UnmanagedStringHandle(path);
     }
 
@@ -33,12 +33,12 @@ namespace ExplorerManagement
     [return: MarshalAs(UnmanagedType.U1)]
     protected override unsafe bool WriteCustomizationProperties(string stateFullName, Dictionary<string, string> aCustomizationProperties)
     {
-      char* path = Module1.GetWStrData(this.mINIFilePath.Get());
+      char* path = NativeMethods.GetWStrData(this.mINIFilePath.Get());
       foreach (KeyValuePair<string, string> property in aCustomizationProperties)
       {
         fixed (char* section = stateFullName, key = property.Key, value = property.Value)
         {
-          if (0 == Module1.WritePrivateProfileStringW(section, key, value, path))
+          if (0 == NativeMethods.WritePrivateProfileStringW(section, key, value, path))
             return false;
         }
       }
@@ -55,7 +55,7 @@ namespace ExplorerManagement
       char[] buffer = new char[32767];
       uint length;
       fixed (char* section = stateFullName, chars = buffer)
-        length = Module1.GetPrivateProfileSectionW(section, chars, (uint) buffer.Length, Module1.GetWStrData(this.mINIFilePath.Get()));
+        length = NativeMethods.GetPrivateProfileSectionW(section, chars, (uint) buffer.Length, NativeMethods.GetWStrData(this.mINIFilePath.Get()));
       foreach (string entry in new string(buffer, 0, (int) length).Split(new char[] { '\0' }, StringSplitOptions.RemoveEmptyEntries))
       {
         int separator = entry.IndexOf('=');

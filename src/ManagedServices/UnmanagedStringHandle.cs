@@ -40,7 +40,7 @@ namespace ManagedServices
     /// </summary>
     public unsafe void Reset(WStr* pointer)
     {
-      Module1.FreeWStrPointer(this.mPointer);
+      NativeMethods.FreeWStrPointer(this.mPointer);
       this.mPointer = pointer;
     }
 

@@ -11,7 +11,7 @@ using System.Security;
 using System.Security.Permissions;
 using System.Windows.Forms;
 
-internal class Module1
+internal class NativeMethods
 {
   [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
   [SuppressUnmanagedCodeSecurity]
@@ -103,7 +103,7 @@ internal class Module1
   /// </summary>
   internal static unsafe ManagedServices.WStrHandle* AcquireWStrHandle(ManagedServices.WStrHandle* wstr)
   {
-    Module1.ConstructWStr((WStr*) wstr);
+    NativeMethods.ConstructWStr((WStr*) wstr);
     return wstr;
   }
 
@@ -112,7 +112,7 @@ internal class Module1
   /// </summary>
   internal static unsafe void ReleaseWStrHandle(ManagedServices.WStrHandle* wstr)
   {
-    Module1.DestroyWStr((WStr*) wstr);
+    NativeMethods.DestroyWStr((WStr*) wstr);
   }
 
   internal static unsafe void FreeWStrPointer(WStr* pointer)
@@ -120,7 +120,7 @@ internal class Module1
     // A null pointer is skipped; otherwise the string is destroyed and its memory freed, since
     // flag 1 asks for ownership release.
     if (null != pointer)
-      Module1.FreeWStrPointerWithFlags(pointer, 1U);
+      NativeMethods.FreeWStrPointerWithFlags(pointer, 1U);
   }
 
   /// <summary>
@@ -129,10 +129,10 @@ internal class Module1
   /// </summary>
   internal static unsafe void* FreeWStrPointerWithFlags(WStr* wstr, uint fOwn)
   {
-    Module1.DestroyWStr(wstr);
+    NativeMethods.DestroyWStr(wstr);
     // Only the lowest bit is tested; any other bits in fOwn are ignored.
     if (((int) fOwn & 1) != 0)
-      Module1.FreeNative((void*) wstr);
+      NativeMethods.FreeNative((void*) wstr);
     // Returns the original address even after it has been freed, so the result must not be
     // dereferenced.
     return wstr;
@@ -160,12 +160,12 @@ internal class Module1
   /// </summary>
   internal static unsafe ManagedServices.CStrHandle* AcquireCStrHandle(ManagedServices.CStrHandle* cstr)
   {
-    Module1.ConstructCStr((CStr*) cstr);
+    NativeMethods.ConstructCStr((CStr*) cstr);
     return cstr;
   }
 
   internal static unsafe void ReleaseCStrHandle(ManagedServices.CStrHandle* cstr)
   {
-    Module1.DestroyCStr((CStr*) cstr);
+    NativeMethods.DestroyCStr((CStr*) cstr);
   }
 }
