@@ -26,7 +26,7 @@ namespace ManagedServices
     private unsafe void ReleasePointer()
     {
       this.Reset((WStr*) 0L);
-      GC.SuppressFinalize((object) this);
+      GC.SuppressFinalize(this);
     }
 
     public unsafe WStr* Get()
@@ -59,7 +59,7 @@ namespace ManagedServices
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
+      GC.SuppressFinalize(this);
     }
   }
 }
